@@ -58,6 +58,9 @@ namespace DimXS
         public MainWindow()
         {
             InitializeComponent();
+            // The tray icon is otherwise created only when Loaded, which never happens if the window
+            // starts minimized to the tray.
+            TrayIcon.ForceCreate(false);
             this.DataContext = viewModel;
             // Must run before any settings value is read below.
             DimXSSettingsProvider.ApplyProvider(Properties.Settings.Default);
