@@ -353,7 +353,11 @@ namespace DimXS
             // A value under the Run key means Start with Windows is on. A path that differs from
             // the running exe is either rewritten to this exe or, on No, deleted with WinStartup
             // cleared.
-            var WinRunLocation = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true).GetValue(DimXSRegKey());
+            object WinRunLocation;
+            using (RegistryKey RunKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true))
+            {
+                WinRunLocation = RunKey.GetValue(DimXSRegKey());
+            }
             if (WinRunLocation != null)
             {
                 this.viewModel.WinStartup = true;
@@ -488,11 +492,13 @@ namespace DimXS
         /// </summary>
         private void SetStartup()
         {
-            RegistryKey StartupKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true);
-            if (this.viewModel.WinStartup)
-                StartupKey.SetValue(DimXSRegKey(), Assembly.GetExecutingAssembly().Location);
-            else
-                StartupKey.DeleteValue(DimXSRegKey(), false);
+            using (RegistryKey StartupKey = Registry.CurrentUser.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run", true))
+            {
+                if (this.viewModel.WinStartup)
+                    StartupKey.SetValue(DimXSRegKey(), Assembly.GetExecutingAssembly().Location);
+                else
+                    StartupKey.DeleteValue(DimXSRegKey(), false);
+            }
         }
 
         #endregion
