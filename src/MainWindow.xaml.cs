@@ -31,14 +31,11 @@ namespace DimXS
         const int HOTKEY_ID = 0x839E;
 
         [System.Runtime.InteropServices.DllImport("user32.dll")]
-        public static extern bool RegisterHotKey(IntPtr hWnd, int id, int fsModifiers, int vlc);
+        public static extern bool RegisterHotKey(IntPtr hWnd, int id, int fsModifiers, int vk);
 
         [System.Runtime.InteropServices.DllImport("user32.dll")]
         public static extern bool UnregisterHotKey(IntPtr hWnd, int id);
 
-        /// <summary>
-        /// Same values as the literals in RegDimXSHotKey; keep both in step.
-        /// </summary>
         private enum fsModifiers
         {
             Alt = 0x0001,
@@ -261,19 +258,19 @@ namespace DimXS
 
             // Alt Mask
             if (viewModel.HotKeyAlt)
-                intModifier = intModifier | 0x0001;
+                intModifier = intModifier | (int)fsModifiers.Alt;
 
             // Ctrl Mask
             if (viewModel.HotKeyCtrl)
-                intModifier = intModifier | 0x0002;
+                intModifier = intModifier | (int)fsModifiers.Ctrl;
 
             // Shift Mask
             if (viewModel.HotKeyShift)
-                intModifier = intModifier | 0x0004;
+                intModifier = intModifier | (int)fsModifiers.Shift;
 
             // Windows Mask
             if (viewModel.HotKeyWindows)
-                intModifier = intModifier | 0x0008;
+                intModifier = intModifier | (int)fsModifiers.Windows;
 
             if (!RegisterHotKey(hWnd, HOTKEY_ID, intModifier, (int)viewModel.HotKey))
             {
