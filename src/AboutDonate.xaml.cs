@@ -51,15 +51,13 @@ namespace DimXS
         /// </summary>
         public static void LaunchDonateLink()
         {
-            string url = "";
             string business = "donate@developer.example";
             // Already percent-encoded because it is concatenated into the query string as is; a
             // raw space would break the URL.
             string description = "Donation%20for%20DimXS";
-            // Sent as the currency_code parameter.
-            string country = "USD";
-            url += "https://www.paypal.com/cgi-bin/webscr?cmd=_donations&business=" + business + "&item_name=" + description + "&currency_code=" + country;
-            Process.Start(url.ToString());
+            string currency = "USD";
+            string url = "https://www.paypal.com/cgi-bin/webscr?cmd=_donations&business=" + business + "&item_name=" + description + "&currency_code=" + currency;
+            Process.Start(url);
         }
     }
 }
