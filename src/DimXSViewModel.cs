@@ -22,7 +22,7 @@ namespace DimXS
         /// </summary>
         public System.Collections.Generic.IList<Keys> Keys
         {
-            get { return ((Keys[])Enum.GetValues(typeof(Keys))).Cast<Keys>().ToList(); }
+            get { return Enum.GetValues(typeof(Keys)).Cast<Keys>().ToList(); }
         }
 
         private double _GlobalOpacity = 0.80;
